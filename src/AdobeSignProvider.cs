@@ -1,6 +1,6 @@
 using Fennorio.AdobeSign.Factories;
 using Fennorio.AdobeSign.Interfaces;
-using Fennorio.AdobeSign.Lib.Constants;
+using AgreementStates = Fennorio.AdobeSign.Lib.Constants.AgreementStates;
 using Fennorio.AdobeSign.Model.Agreement;
 using Fennorio.AdobeSign.Model.LibraryDocument;
 using Fennorio.Logger;

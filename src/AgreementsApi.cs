@@ -284,7 +284,7 @@ namespace Fennorio.AdobeSign
             int retryCount = 1;
             if (response.ReasonPhrase == "OK")
             {
-               info = this.ApiClient.ProcessResponse<AgreementInfo>(response);
+               info = ApiClient.ProcessResponse<AgreementInfo>(response);
                 LogHelper.DebugMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Get Agreement info response from API", info);
                 lastResponse = info.Status;
             }
@@ -295,7 +295,7 @@ namespace Fennorio.AdobeSign
                 response = ApiClient.DoHttpGet(uriPath, headerParams);
                 // Every retry response is parsed, including failed ones, so the outcome of a
                 // non-OK retry depends on ProcessResponse.
-                info = this.ApiClient.ProcessResponse<AgreementInfo>(response);
+                info = ApiClient.ProcessResponse<AgreementInfo>(response);
                 lastResponse = info.Status;
                 LogHelper.DebugMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Get Agreement info response from API - ReTry: " + retryCount, info);
                 retryCount++;

@@ -1,6 +1,7 @@
 using Fennorio.AdobeSign.Helper;
 using Fennorio.AdobeSign.Interfaces;
-using Fennorio.AdobeSign.Lib.Constants;
+using Fennorio.AdobeSign.Lib;
+using AgreementFormFields = Fennorio.AdobeSign.Lib.Constants.AgreementFormFields;
 using Fennorio.AdobeSign.Model;
 using Fennorio.AdobeSign.Model.Agreement;
 using System;
