@@ -264,8 +264,9 @@ namespace Fennorio.AdobeSign
 
         public bool IsAgreementSigned(string agreementId)
         {
-            // Unlike the other calls, no token check is made here, so an expired token is not
-            // refreshed first.
+            if (ApiClient.HasTokenExpired())
+                RefreshAccessToken();
+
             AgreementsApi = ApiClient.GetAgreementsApi();
 
             return AgreementsApi.GetAgreementInfo(agreementId).Status == AgreementStates.SIGNED;
