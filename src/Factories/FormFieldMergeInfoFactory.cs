@@ -105,7 +105,7 @@ namespace Fennorio.AdobeSign.Factories
             mergeFieldInfoItem = new MergefieldInfo
             {
                 FieldName = AgreementFormFields.DownPayment,
-                DefaultValue = Math.Round(orderInfoModel.InitialPaymentAmount, 2).ToString()
+                DefaultValue = MathHelper.Round(orderInfoModel.InitialPaymentAmount, 2).ToString()
             };
             result.FieldMergeInfos.Add(mergeFieldInfoItem);
             mergeFieldInfoItem = new MergefieldInfo

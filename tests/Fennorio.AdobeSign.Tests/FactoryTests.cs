@@ -12,7 +12,9 @@ namespace Fennorio.AdobeSign.Tests
         public void MergeInfoFillsTheFormFromTheOrder()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            var fields = FormFieldMergeInfoFactory.Create(Orders.TwoProducts()).FieldMergeInfos
+            var order = Orders.TwoProducts();
+            order.InitialPaymentAmount = 12.345m;
+            var fields = FormFieldMergeInfoFactory.Create(order).FieldMergeInfos
                 .ToDictionary(f => f.FieldName, f => f.DefaultValue);
 
             Assert.Equal("Ann Lee", fields["BorrName"]);
@@ -20,6 +22,9 @@ namespace Fennorio.AdobeSign.Tests
             // 10.0125 x 2 = 20.025: the midpoint rounds away from zero.
             Assert.Equal("20.03", fields["LoanAmount"]);
             Assert.Equal("105", fields["CashPrice"]);
+            // Every down payment field rounds the same midpoint away from zero.
+            Assert.Equal("12.35", fields["DownPayment"]);
+            Assert.Equal(fields["DownPayment2"], fields["DownPayment"]);
             Assert.Equal("Sofa", fields["Productname1"]);
             Assert.Equal("5", fields["Discount1"]);
             Assert.Equal("Lamp", fields["Productname2"]);
