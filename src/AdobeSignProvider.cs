@@ -142,8 +142,8 @@ namespace Fennorio.AdobeSign
             var agreementInfo = AgreementsApi.GetAgreementInfo(agreementId);
             LogHelper.InfoMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Get Agreement info", agreementInfo);
 
-            // The state is always set to IN_PROCESS; the response is only logged, so a rejected
-            // update does not raise here.
+            // The state is always set to IN_PROCESS; UpdateAgreementState throws when the service
+            // rejects the update.
             HttpResponseMessage response = AgreementsApi.UpdateAgreementState(agreementId, ApiClient.LastETag, agreementStateInfo);
             LogHelper.InfoMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Update Agreement Status response", response);
         }
@@ -176,7 +176,7 @@ namespace Fennorio.AdobeSign
         public void UpdateAgreementMergeInfo(IOrderInfoModel orderInfoModel, string agreementId)
         {
             // At most 13 attempts are made, 250 ms apart, so a persistent precondition failure
-            // gives up silently after about three seconds.
+            // is thrown to the caller after about three seconds.
             var numberOfRetries = 0;
             var hasPreconditionFailed = false;
 
@@ -205,8 +205,9 @@ namespace Fennorio.AdobeSign
                 catch (Exception ex)
                 {
                     // Retry is chosen by the exception message prefix, so the message text of the
-                    // API client must keep starting with "PreconditionFailed".
-                    if (ex.Message.StartsWith("PreconditionFailed"))
+                    // API client must keep starting with "PreconditionFailed". The last attempt's
+                    // failure is thrown.
+                    if (ex.Message.StartsWith("PreconditionFailed") && numberOfRetries < 12)
                     {
                         LogHelper.InfoMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Update Agreement form fields Precondition failed");
                         hasPreconditionFailed = true;

@@ -28,7 +28,7 @@ namespace Fennorio.AdobeSign
         public static string ClientSecret { get; internal set; }
 
 
-        public static string UnexpectedError = "unexpected error";
+        public static string UnexpectedError = "unexpected error: {0}";
 
         public ApiClient()
         {
@@ -65,11 +65,11 @@ namespace Fennorio.AdobeSign
                 { Constants.RefreshTokenRequestHeaders.ClientSecret, ClientSecret },
                 { Constants.RefreshTokenRequestHeaders.RefreshToken, RefreshToken }
             };
-            var body = string.Empty;
+            var body = BuildQueryString(headerParams);
 
 
-            // The grant parameters go in the query string, and the form-typed body is empty.
-            var response = DoHttpPost(path + Constants.QueryStringUrlSeperator + BuildQueryString(headerParams), body, postParams, Constants.ApiRequestHeaders.ContentTypeValueForm);
+            // The grant parameters go in the form-typed body, so the URL carries no secret.
+            var response = DoHttpPost(path, body, postParams, Constants.ApiRequestHeaders.ContentTypeValueForm);
             LogHelper.DebugMessage(typeof(ApiClient), "TwelveInstallmentPlan, Get refresh token response", response);
             var rdata = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -136,28 +136,28 @@ namespace Fennorio.AdobeSign
         #region Helpers
         public static HttpResponseMessage DoHttpGet(string uriPath, Dictionary<string, string> headerParams)
         {
-            var client = BuildHttpClient(uriPath, headerParams);
-            return client.GetAsync(uriPath).Result;
+            using (var client = BuildHttpClient(uriPath, headerParams))
+                return client.GetAsync(uriPath).Result;
         }
 
         public static HttpResponseMessage DoHttpPost(string uriPath, string jsonPostBodyString, Dictionary<string, string> headerParams, string contentType)
         {
             var content = new StringContent(jsonPostBodyString, Encoding.UTF8, contentType);
-            var client = BuildHttpClient(uriPath, headerParams);
-            return client.PostAsync(uriPath, content).Result;
+            using (var client = BuildHttpClient(uriPath, headerParams))
+                return client.PostAsync(uriPath, content).Result;
         }
 
         public static HttpResponseMessage DoHttpPut(string uriPath, string jsonPostBodyString, Dictionary<string, string> headerParams)
         {
             var content = new StringContent(jsonPostBodyString, System.Text.Encoding.UTF8, Constants.ApiRequestHeaders.ContentTypeValueJson);
-            var client = BuildHttpClient(uriPath, headerParams);
-            return client.PutAsync(uriPath, content).Result;
+            using (var client = BuildHttpClient(uriPath, headerParams))
+                return client.PutAsync(uriPath, content).Result;
         }
 
         public static HttpResponseMessage DoHttpDelete(string uriPath, Dictionary<string, string> headerParams)
         {
-            var client = BuildHttpClient(uriPath, headerParams);
-            return client.DeleteAsync(uriPath).Result;
+            using (var client = BuildHttpClient(uriPath, headerParams))
+                return client.DeleteAsync(uriPath).Result;
         }
 
         /// <summary>
@@ -246,16 +246,16 @@ namespace Fennorio.AdobeSign
         /// <returns>A common Query String.</returns>
         internal static string BuildQueryString(Dictionary<string, string> queryParams)
         {
-            // Keys and values are appended unescaped, so they must already be URL-safe. An empty
-            // dictionary gives an empty string, leaving callers' URLs ending in the bare
-            // separator.
+            // Keys and values are escaped, so reserved characters such as + & % reach the service
+            // as sent. An empty dictionary gives an empty string, leaving callers' URLs ending in
+            // the bare separator.
             var sb = new StringBuilder();
             foreach (var queryPair in queryParams)
             {
                 if (sb.Length > 0)
-                    sb.Append(Constants.QueryStringDelimiter + queryPair.Key + Constants.QueryStringValue + queryPair.Value);
+                    sb.Append(Constants.QueryStringDelimiter + Uri.EscapeDataString(queryPair.Key) + Constants.QueryStringValue + Uri.EscapeDataString(queryPair.Value));
                 else
-                    sb.Append(queryPair.Key + Constants.QueryStringValue + queryPair.Value);
+                    sb.Append(Uri.EscapeDataString(queryPair.Key) + Constants.QueryStringValue + Uri.EscapeDataString(queryPair.Value));
             }
 
             return sb.ToString();

@@ -4,12 +4,14 @@
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Web;
 
 namespace AdobeSignServer
 {
@@ -145,7 +147,9 @@ namespace AdobeSignServer
 
         private void Refresh(HttpListenerContext context)
         {
-            var query = context.Request.QueryString;
+            NameValueCollection query;
+            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                query = HttpUtility.ParseQueryString(reader.ReadToEnd());
             if (query["grant_type"] != "refresh_token" || query["client_id"] != settings.ClientId
                 || query["client_secret"] != settings.ClientSecret || query["refresh_token"] != settings.RefreshToken)
             {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -168,6 +169,44 @@ namespace Fennorio.AdobeSign.Tests
 
             Assert.StartsWith("PreconditionFailed", merge.Message);
             Assert.StartsWith("PreconditionFailed", state.Message);
+        }
+
+        [Fact]
+        public void MergeInfoThatKeepsFailingItsPreconditionIsReportedToTheCaller()
+        {
+            var provider = new AdobeSignProvider();
+            var id = provider.CreateAgreement(Orders.TwoProducts(), provider.GetLibraryDocumentID("Retail Installment Contract"));
+            var client = new ApiClient();
+            client.GetAgreementsApi().GetFormFields(id);
+            var etag = client.LastETag;
+
+            // Another writer keeps changing the agreement, so every If-Match that the provider
+            // sends is stale.
+            var stop = new CancellationTokenSource();
+            var writer = Task.Run(async () =>
+            {
+                using (var http = new HttpClient())
+                    while (!stop.IsCancellationRequested)
+                    {
+                        var put = new HttpRequestMessage(HttpMethod.Put, ApiClient.ApiAccessPoint + "/api/rest/v6/agreements/" + id + "/formFields")
+                        {
+                            Content = new StringContent("{}", Encoding.UTF8, "application/json")
+                        };
+                        put.Headers.TryAddWithoutValidation("Authorization", "Bearer " + ApiClient.AccessToken);
+                        put.Headers.TryAddWithoutValidation("If-Match", etag);
+                        etag = (await http.SendAsync(put)).Headers.ETag.Tag;
+                    }
+            });
+            try
+            {
+                var error = Assert.Throws<ApplicationException>(() => provider.UpdateAgreementMergeInfo(Orders.TwoProducts(), id));
+                Assert.StartsWith("PreconditionFailed", error.Message);
+            }
+            finally
+            {
+                stop.Cancel();
+                writer.Wait();
+            }
         }
 
         [Fact]
