@@ -57,19 +57,19 @@ namespace Fennorio.AdobeSign
         public ApiToken RefreshAccessToken()
         {
             var path = ApiAccessPoint + Constants.UrlDelimiterCharacter + Constants.AdobeSignApiEndPoints.RefreshToken;
-            var postParams = new Dictionary<string, string>();
-            var headerParams = new Dictionary<string, string>
+            var headerParams = new Dictionary<string, string>();
+            var postParams = new Dictionary<string, string>
             {
                 { Constants.RefreshTokenRequestHeaders.GrantType, Constants.RefreshTokenRequestHeaders.GrantTypeValue },
                 { Constants.RefreshTokenRequestHeaders.ClientId, ClientId },
                 { Constants.RefreshTokenRequestHeaders.ClientSecret, ClientSecret },
                 { Constants.RefreshTokenRequestHeaders.RefreshToken, RefreshToken }
             };
-            var body = BuildQueryString(headerParams);
+            var body = BuildQueryString(postParams);
 
 
             // The grant parameters go in the form-typed body, so the URL carries no secret.
-            var response = DoHttpPost(path, body, postParams, Constants.ApiRequestHeaders.ContentTypeValueForm);
+            var response = DoHttpPost(path, body, headerParams, Constants.ApiRequestHeaders.ContentTypeValueForm);
             LogHelper.DebugMessage(typeof(ApiClient), "TwelveInstallmentPlan, Get refresh token response", response);
             var rdata = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
@@ -77,7 +77,7 @@ namespace Fennorio.AdobeSign
                 throw new ApplicationException(response.StatusCode + " " + response.ReasonPhrase + " " + rdata);
             }
 
-            var result = JsonConvert.DeserializeObject<ApiToken>(rdata.ToString());
+            var result = JsonConvert.DeserializeObject<ApiToken>(rdata);
 
             if (result == null)
             {
@@ -111,7 +111,7 @@ namespace Fennorio.AdobeSign
 
                 if (lastETag != null)
                 {
-                    LastETag = lastETag.ToString();
+                    LastETag = lastETag;
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace Fennorio.AdobeSign
         {
             // True when no token has been obtained or the stored expiry has passed. A token with a
             // null expiry counts as valid.
-            return AccessToken == null || ((TokenExpireDate != null && (TokenExpireDate < DateTime.UtcNow)) || false);
+            return AccessToken == null || (TokenExpireDate != null && TokenExpireDate < DateTime.UtcNow);
         }
        
         public AgreementsApi GetAgreementsApi()
@@ -172,8 +172,7 @@ namespace Fennorio.AdobeSign
             }
 
             var client = new HttpClient();
-            var host = uriPath;
-            client.BaseAddress = new Uri(host);
+            client.BaseAddress = new Uri(uriPath);
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue(Constants.ApiRequestHeaders.ContentTypeValueJson));
          
             foreach (var header in headerParams)
@@ -275,7 +274,7 @@ namespace Fennorio.AdobeSign
                 throw new ApplicationException(response.StatusCode + " " + response.ReasonPhrase + " " + rdata);
             }
 
-            var result = JsonConvert.DeserializeObject<T>(rdata.ToString());
+            var result = JsonConvert.DeserializeObject<T>(rdata);
 
             // An empty body or the literal "null" gives null for a reference type T. A value type
             // is never null, so this check cannot fire for one.
