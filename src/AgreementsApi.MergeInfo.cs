@@ -21,8 +21,6 @@ namespace Fennorio.AdobeSign
                     Constants.AdobeSignApiEndPoints.Agreements + Constants.UrlDelimiterCharacter + agreementId + Constants.UrlDelimiterCharacter +
                     Constants.AdobeSignApiEndPoints.FormFields + Constants.UrlDelimiterCharacter + Constants.AdobeSignApiEndPoints.MergeInfo;
 
-            // Never filled or sent; the request uses the plain path with no query string.
-            var queryParams = new Dictionary<string, string>();
             Dictionary<string, string> headerParams = ApiClient.InitializeRequestHeader();
 
             if (xApiUser != null)

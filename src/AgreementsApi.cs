@@ -194,10 +194,9 @@ namespace Fennorio.AdobeSign
                 headerParams.Add(Constants.AdobeSignApiHeaders.XApiUser, ApiClient.ParameterToString(xApiUser)); // header parameter
             if (xOnBehalfOfUser != null)
                 headerParams.Add(Constants.AdobeSignApiHeaders.XOnBehalfOfUser, ApiClient.ParameterToString(xOnBehalfOfUser)); // header parameter
-            // Always true after the check above; the literal header name is used here, while the
-            // other updates use the constant.
+            // Always true after the check above.
             if (ifMatch != null)
-                headerParams.Add("If-Match", ApiClient.ParameterToString(ifMatch)); // header parameter
+                headerParams.Add(Constants.AdobeSignApiHeaders.IfMatch, ApiClient.ParameterToString(ifMatch)); // header parameter
 
             postBody = ApiClient.Serialize(agreementStateInfo);
             HttpResponseMessage response = ApiClient.DoHttpPut(requestPath, postBody, headerParams);
@@ -259,7 +258,7 @@ namespace Fennorio.AdobeSign
             {
                 // The thread is blocked during the wait; callers on a request thread hold it for
                 // the whole retry period.
-                System.Threading.Thread.Sleep(250);
+                Thread.Sleep(250);
                 response = ApiClient.DoHttpGet(uriPath, headerParams);
                 lastResponse = response.ReasonPhrase;
                 LogHelper.DebugMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Get " + uriPath + " - Retry: " + retryCount, response);
@@ -291,7 +290,7 @@ namespace Fennorio.AdobeSign
 
             while (((response.ReasonPhrase != "OK") || (lastResponse == "DOCUMENTS_NOT_YET_PROCESSED")) && (retryCount < 13))
             {
-                System.Threading.Thread.Sleep(250);
+                Thread.Sleep(250);
                 response = ApiClient.DoHttpGet(uriPath, headerParams);
                 // Every retry response is parsed, including failed ones, so the outcome of a
                 // non-OK retry depends on ProcessResponse.
