@@ -192,10 +192,10 @@ namespace Fennorio.AdobeSign
                     var formFieldMergeInfo = GetAgreementMergeInfo(agreementId);
                     LogHelper.InfoMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Get Agreement Merge info", formFieldMergeInfo);
 
-                    var formFieldMergeInfoResponse = FormFieldMergeInfoFactory.Create(orderInfoModel);
+                    var formFieldMergeInfoFromOrder = FormFieldMergeInfoFactory.Create(orderInfoModel);
                     // Sends the stored ETag; if the agreement changed since the fetch, the service
                     // answers with a PreconditionFailed error that is retried.
-                    AgreementsApi.UpdateAgreementMergeInfo(agreementId, ApiClient.LastETag, formFieldMergeInfoResponse);
+                    AgreementsApi.UpdateAgreementMergeInfo(agreementId, ApiClient.LastETag, formFieldMergeInfoFromOrder);
 
                    LogHelper.InfoMessage(typeof(AdobeSignProvider), "TwelveInstallmentPlan, Update Agreement form fields");
 

@@ -12,7 +12,7 @@ namespace Fennorio.AdobeSign.Model.LibraryDocument
         /// <summary>
         /// The JSON name, not the property name, must match the service field.
         /// </summary>
-        [JsonProperty(PropertyName = ("nextCursor"))]
+        [JsonProperty(PropertyName = "nextCursor")]
         public string NextCursor { get; set; }
 
         /// <summary>
