@@ -288,7 +288,7 @@ namespace Fennorio.AdobeSign
                 lastResponse = info.Status;
             }
 
-            while (((response.ReasonPhrase != "OK") || (lastResponse == "DOCUMENTS_NOT_YET_PROCESSED")) && (retryCount < 13))
+            while (((response.ReasonPhrase != "OK") || (lastResponse == Constants.AgreementStates.DOCUMENTS_NOT_YET_PROCESSED)) && (retryCount < 13))
             {
                 Thread.Sleep(250);
                 response = ApiClient.DoHttpGet(uriPath, headerParams);
